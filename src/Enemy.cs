@@ -129,6 +129,7 @@ public class Enemy : MonoBehaviour
            this.enemyData.Name + " is Dead!");
 
         Debug.Log("Kill " + this.enemyData.Name);
+        TaskController.Instance.AddKillCount(this.enemyData.Name);
         //掉落内容
         for (int i= 0 ; i< this.enemyData.DropResources.Length; i++) 
         {

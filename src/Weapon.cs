@@ -46,7 +46,7 @@ public class Weapon : MonoBehaviour
     /// ResetGridItem overwrites the slot with the used item; the old weapon then goes into the used
     /// item's grid.
     /// </summary>
-    private void exchangeWeapon(Item weaponItem,Item useItem)
+    public static void exchangeWeapon(Item weaponItem,Item useItem)
     {
         Sprite spriteTemp = weaponItem.showImg.sprite;
         string countTxtTemp = weaponItem.countTxt.text;
