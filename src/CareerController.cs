@@ -30,6 +30,7 @@ public class CareerController : SingletonMonoBehaviour<CareerController>
         {
             people.InitPeople();
             people.SetPeopleInitResources();
+            UI_GameCanvas.controller.BackpackPanel.OnOpenBackpackPanel();
             UI_GameCanvas.controller.TeachingPanel.OnShowTeachingPanel(true);
         }
     }

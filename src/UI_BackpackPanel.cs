@@ -198,11 +198,11 @@ public class UI_BackpackPanel : MonoBehaviour
         }
         if (LocalizationManager.instance.IsChinese())
         {
-            weightTxt.text = "负重:" + allWeight + "/" + people.weight;
+            weightTxt.text = "负重:" + allWeight.ToString("0.##") + "/" + people.weight;
         }
         else
         {
-            weightTxt.text = "Weight:" + allWeight + "/" + people.weight;
+            weightTxt.text = "Weight:" + allWeight.ToString("0.##") + "/" + people.weight;
         }
     }
 

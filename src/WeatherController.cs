@@ -8,10 +8,8 @@ public class WeatherController : SingletonMonoBehaviour<WeatherController>
     [Tooltip("白天温度")] public float dayTemperature = 22;
     [Tooltip("夜晚温度")] public float nightTemperature = 8;
 
-    public float timeTemperature;
-
-    void Update()
+    public float timeTemperature
     {
-        timeTemperature = TimeController.Instance.IsDaylight() ? dayTemperature : nightTemperature;
+        get { return TimeController.Instance.IsDaylight() ? dayTemperature : nightTemperature; }
     }
 }

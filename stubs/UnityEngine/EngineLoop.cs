@@ -246,7 +246,7 @@ namespace UnityEngine
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject clone = CloneHierarchy(source, map);
             clone.name = source.name + "(Clone)";
-            foreach (var pair in map)
+            foreach (var pair in new List<KeyValuePair<object, object>>(map))
             {
                 if (pair.Key is Component from && !(from is Transform))
                 {
