@@ -58,7 +58,8 @@ public static class Host
     }
 
     /// <summary>
-    /// The first active object whose path of names ends with the given one.
+    /// The first active object named as the path's last name, whose parents hold the path's
+    /// other names in order.
     /// </summary>
     public static GameObject Find(string path)
     {
@@ -81,12 +82,15 @@ public static class Host
             return null;
         }
         path.Add(go.name);
-        bool match = path.Count >= names.Length;
-        for (int i = 0; match && i < names.Length; i++)
+        int matched = names.Length - 1;
+        for (int i = path.Count - 1; i >= 0 && matched >= 0; i--)
         {
-            match = path[path.Count - names.Length + i] == names[i];
+            if (path[i] == names[matched] || matched == names.Length - 1)
+            {
+                matched = path[i] == names[matched] ? matched - 1 : -2;
+            }
         }
-        GameObject found = match ? go : null;
+        GameObject found = matched == -1 ? go : null;
         for (int i = 0; found == null && i < go.transform.childCount; i++)
         {
             found = find(go.transform.GetChild(i).gameObject, path, names);

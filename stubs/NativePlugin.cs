@@ -1,5 +1,5 @@
 // Stand-in for the native ad and billing plug-in. Ads show nothing; a purchase is never paid:
-// "Fail" is answered to UI_IAPPanel.IAP_CallBack on a later frame, as the store would.
+// "Fail" is answered to UI_IAPPanel.IAP_CallBack a second later, as a store answers after a while.
 using System.Collections;
 using UnityEngine;
 
@@ -20,7 +20,7 @@ public static class NativePlugin
 
     private static IEnumerator answerUnpaid()
     {
-        yield return null;
+        yield return new WaitForSeconds(1);
         UI_GameCanvas.controller.IAPPanel.IAP_CallBack("Fail");
     }
 }
