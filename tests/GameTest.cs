@@ -38,4 +38,48 @@ public abstract class GameTest : IDisposable
     {
         return Host.Find(name).GetComponent<Text>().text;
     }
+
+    protected static bool IsShown(string name)
+    {
+        return Host.Find(name) != null && Host.Find(name).activeInHierarchy;
+    }
+
+    protected static Map MapOf(string name)
+    {
+        return Host.Find(name).GetComponent<Map>();
+    }
+
+    protected static float CountOf(string id)
+    {
+        return Canvas.BackpackPanel.GetItemsRescoureCount(id);
+    }
+
+    /// <summary>Starts a new game from the teaching panel and closes the starting backpack.</summary>
+    protected static void StartGame()
+    {
+        Click("startBtnObj");
+        Click("BackpackPanel/closeBtnObj");
+    }
+
+    protected static void WalkTo(string place)
+    {
+        Click(place);
+        Click("goBtnObj");
+        for (int i = 0; i < 600 && People.isMoveProgress; i++)
+        {
+            Host.Wait(0.1f);
+        }
+    }
+
+    protected static void Enter(string place)
+    {
+        Click(place);
+        Click("enterBtnObj");
+    }
+
+    protected static void Use(string slot)
+    {
+        Click(slot);
+        Click("useBtnObj");
+    }
 }
