@@ -116,11 +116,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component[] GetComponents()
-        {
-            return components.ToArray();
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
