@@ -161,7 +161,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTF; }
-            set { SetParent(value); }
         }
 
         public int childCount { get { return children.Count; } }
