@@ -133,7 +133,7 @@ public class Enemy : MonoBehaviour
         //掉落内容
         for (int i= 0 ; i< this.enemyData.DropResources.Length; i++) 
         {
-            if(UnityEngine.Random.Range(0,1.0f) < this.enemyData.DropResources[i].probability)
+            if(UnityEngine.Random.Range(0,1.0f) <= this.enemyData.DropResources[i].probability)
             {
                 //是否在已存在列表中
                 bool isExist = false;

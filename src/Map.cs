@@ -170,7 +170,7 @@ public class Map : MonoBehaviour
         for (int i = 0; i < mapData.ResourcesToBeFounds.Length; i++)
         {
             ResourcesToBeFound resource = mapData.ResourcesToBeFounds[i];
-            if (UnityEngine.Random.Range(0f, 1f) < resource.probability)
+            if (UnityEngine.Random.Range(0f, 1f) <= resource.probability)
             {
                 isTrigger = true;
                 ResourcesToBeFound found = triggerFindresources.Find(r => r.resourceObj == resource.resourceObj);

@@ -147,7 +147,7 @@ public class People : MonoBehaviour
 
     IEnumerator IE_checkWarmByTime()
     {
-        while (HP > 0)
+        while (true)
         {
             float temperature = WeatherController.Instance.timeTemperature;
             if (temperature + warm < 18 && UnityEngine.Random.Range(0f, 1f) < 0.008f)
@@ -263,8 +263,12 @@ public class People : MonoBehaviour
             else
             {
                 // Stopping the coroutines first keeps the ticks from draining stats or calling
-                // checkDead while the game-over state is written.
+                // checkDead while the game-over state is written. A move stopped with them ends
+                // here instead: normal time scale, no run sound, not moving.
                 StopAllCoroutines();
+                Time.timeScale = 1;
+                soundAudio.Stop();
+                isMoveProgress = false;
                 if (exploreMap != null)
                 {
                     exploreMap.ExploreFail();
@@ -286,10 +290,11 @@ public class People : MonoBehaviour
 
     IEnumerator IE_checkAdditionalsResult()
     {
-        while (HP > 0)
+        while (true)
         {
-            // Each check runs once per real second while HP is above zero. A 0.001 chance per
-            // second gives on average about 1000 seconds before the status escalates.
+            // Each check runs once per second, through a revival too, until the game is over. A
+            // 0.001 chance per second gives on average about 1000 seconds before the status
+            // escalates.
             if ((additionalStatus & AdditionalStatus.Cold) == AdditionalStatus.Cold && UnityEngine.Random.Range(0f, 1f) < 0.001f)
             {
                 additionalStatus |= DizzyBit; //晕眩

@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class SurvivalTests : GameTest
@@ -25,10 +26,15 @@ public class SurvivalTests : GameTest
         Click("backpackBtnObj");
         Use("BackpackPanel/Item8");
         Assert.True(Canvas.BackpackPanel.IsHaveResurrectionObject());
+        Click("BackpackPanel/closeBtnObj");
+        Click("MilitaryBase");
+        Click("goBtnObj");
         People.thirsty = 0;
         People.HP = 1;
         Host.Wait(0.5f);
         Assert.True(IsShown("OverPanel"));
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(People.isMoveProgress);
         Assert.Equal("You died. Game over", TextOf("overTxt"));
         Assert.Equal(0, CountOf("CannedFood"));
         Assert.Null(Canvas.EquipmentPanel.EquipmentItems[0].resourceObj);
