@@ -18,8 +18,7 @@ public class Enemy : MonoBehaviour
         /// </summary>
         public float count;
         /// <summary>
-        /// Chance from 0 to 1; a value of 1 or more always drops and a value of 0 or less never
-        /// does.
+        /// Chance from 0 to 1; a value of 1 or more always drops and a value below 0 never does.
         /// </summary>
         public float probability ;
     }
