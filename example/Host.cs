@@ -83,14 +83,17 @@ public static class Host
         }
         path.Add(go.name);
         int matched = names.Length - 1;
-        for (int i = path.Count - 1; i >= 0 && matched >= 0; i--)
+        if (go.name == names[matched])
         {
-            if (path[i] == names[matched] || matched == names.Length - 1)
+            for (int i = path.Count - 2; i >= 0 && matched > 0; i--)
             {
-                matched = path[i] == names[matched] ? matched - 1 : -2;
+                if (path[i] == names[matched - 1])
+                {
+                    matched--;
+                }
             }
         }
-        GameObject found = matched == -1 ? go : null;
+        GameObject found = go.name == names[names.Length - 1] && matched == 0 ? go : null;
         for (int i = 0; found == null && i < go.transform.childCount; i++)
         {
             found = find(go.transform.GetChild(i).gameObject, path, names);
