@@ -153,7 +153,7 @@ public class People : MonoBehaviour
             if (temperature + warm < 18 && UnityEngine.Random.Range(0f, 1f) < 0.008f)
             {
                 //感冒
-                additionalStatus = additionalStatus | additionalStatus | AdditionalStatus.Cold;
+                additionalStatus |= AdditionalStatus.Cold;
             }
             // The wait scales with the last frame's length, so the check rate follows frame time
             // and the 10x timeScale set during moves. At 0.02 s per frame, one roll happens every
@@ -725,13 +725,13 @@ public class People : MonoBehaviour
     /// </summary>
     public bool IsCanOperation()
     {
-        bool flag = (exploreMap == null && !isMoveProgress && fatigue < 95 );
-        if (! flag)
+        bool canOperate = (exploreMap == null && !isMoveProgress && fatigue < 95 );
+        if (! canOperate)
         {
             Debug.Log("不可以进行复杂操作");
             UI_GameCanvas.controller.OnOpenNoCtrlPrompt();
         }
-        return flag;
+        return canOperate;
     }
  
     public void ResetFatigue(float addFatigue)
@@ -927,12 +927,12 @@ public class People : MonoBehaviour
         }
         // The panel weight wins. The vehicle's saved item weight is used only when the panel
         // reports exactly 0.
-        float weight = UI_GameCanvas.controller.ToBeFoundPanel.GetAllItemsUseWeight();
-        if (weight == 0)
+        float vehicleWeight = UI_GameCanvas.controller.ToBeFoundPanel.GetAllItemsUseWeight();
+        if (vehicleWeight == 0)
         {
-            weight = currentVehicle.GetSaveAllItemsWeight();
+            vehicleWeight = currentVehicle.GetSaveAllItemsWeight();
         }
-        return weight;     
+        return vehicleWeight;     
     }
 
     
