@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using DRADELIX;
 
@@ -75,12 +76,12 @@ public class Enemy : MonoBehaviour
         StartCoroutine(IE_Move());
     }
 
-    private System.Collections.IEnumerator IE_Move()
+    private IEnumerator IE_Move()
     {
         float moveSpeed = this.enemyData.MoveSpeed;
         // Daylight is checked once at the start; in daylight speed is 1.3x, e.g. 1.2 becomes 1.56
         // per second.
-        if (SingletonMonoBehaviour<TimeController>.Instance.IsDaylight())
+        if (TimeController.Instance.IsDaylight())
         {
             moveSpeed = this.enemyData.MoveSpeed * 1.3f;
         }
@@ -102,11 +103,11 @@ public class Enemy : MonoBehaviour
         StartCoroutine(IE_Attack());
     }
 
-    private System.Collections.IEnumerator IE_Attack()
+    private IEnumerator IE_Attack()
     {
         // Daylight is read once; in daylight attacks are 20% faster, e.g. 3 s becomes 2.4 s.
         float attackInterval = this.enemyData.AttackInterval;
-        if (SingletonMonoBehaviour<TimeController>.Instance.IsDaylight())
+        if (TimeController.Instance.IsDaylight())
         {
             attackInterval = this.enemyData.AttackInterval*0.8f;
         }
