@@ -43,7 +43,7 @@ public class Medicine : MonoBehaviour
     {
         Debug.Log("Use Medicine:" + this.medicineData.Name);
         // The Treatment bonus comes from the career controller's character, not from the people
-        // argument. If Treatment is an integer type, Treatment / 10 is integer division: Treatment
+        // argument. Treatment is an integer, so Treatment / 10 is integer division: Treatment
         // 15 gives a factor of 2 and Treatment 9 gives 1, so the bonus rises in steps of 10.
         people.HP += medicineData.HP * (1+ CareerController.Instance.people.peopleData.Treatment / 10);
         people.fatigue += medicineData.Fatigue * (1 + CareerController.Instance.people.peopleData.Treatment / 10);
@@ -78,8 +78,8 @@ public class Medicine : MonoBehaviour
         if (this.medicineData.Fatigue != 0) medicineData += "Fatigue:" + this.medicineData.Fatigue + "\n";
         string statusName = People.ToFormatAdditionalStatusName(this.medicineData.relieveStatue);
         if (statusName != string.Empty) medicineData += "Relieve Statue:" + statusName + "\n" ;
-        string statusName2 = People.ToFormatAdditionalStatusName(this.medicineData.additionalStatus);
-        if (statusName2 != string.Empty) medicineData += "Add Statue:" + statusName2;
+        string addStatusName = People.ToFormatAdditionalStatusName(this.medicineData.additionalStatus);
+        if (addStatusName != string.Empty) medicineData += "Add Statue:" + addStatusName;
         return medicineData;
     }
 
@@ -90,8 +90,8 @@ public class Medicine : MonoBehaviour
         if (this.medicineData.Fatigue != 0) medicineData += "疲劳:" + this.medicineData.Fatigue + "\n";
         string statusName = People.ToFormatAdditionalStatusName(this.medicineData.relieveStatue);
         if (statusName != string.Empty) medicineData += "解除状态:" + statusName + "\n";
-        string statusName2 = People.ToFormatAdditionalStatusName(this.medicineData.additionalStatus);
-        if (statusName2 != string.Empty) medicineData += "增加状态:" + statusName2;
+        string addStatusName = People.ToFormatAdditionalStatusName(this.medicineData.additionalStatus);
+        if (addStatusName != string.Empty) medicineData += "增加状态:" + addStatusName;
         return medicineData;
     }
 }
