@@ -425,20 +425,19 @@ public class UI_ToBeFoundPanel : MonoBehaviour
     }
 
     public void OnPutDownAll2Warehouse() {
-        // This local shadows the field; the loop runs over backpack slots, not the grid.
-        Item[] items = UI_GameCanvas.controller.BackpackPanel.items;
-        for (int i = 0; i < items.Length; i++)
+        Item[] backpackItems = UI_GameCanvas.controller.BackpackPanel.items;
+        for (int i = 0; i < backpackItems.Length; i++)
         {
-            if (items[i].resourceObj != null)
+            if (backpackItems[i].resourceObj != null)
             {
-                float fillCount = PutWarehouseItem(items[i].showImg.sprite, float.Parse(items[i].countTxt.text), items[i].resourceObj, items[i].completeImg.fillAmount);
+                float fillCount = PutWarehouseItem(backpackItems[i].showImg.sprite, float.Parse(backpackItems[i].countTxt.text), backpackItems[i].resourceObj, backpackItems[i].completeImg.fillAmount);
                 if (fillCount > 0)
                 {
-                    items[i].ResetGridItem(items[i], fillCount);
+                    backpackItems[i].ResetGridItem(backpackItems[i], fillCount);
                 }
                 else
                 {
-                    items[i].ResetGridItem(true);
+                    backpackItems[i].ResetGridItem(true);
                 }
             }
         }
