@@ -111,14 +111,14 @@ public class UI_TaskPanel : MonoBehaviour
             mapNameTxt.text = "Task List";
         }
        
-        foreach (var task  in showTasks.Keys)
+        foreach (var taskKey  in showTasks.Keys)
         {
             GameObject itemObj = Instantiate(itemPrefab);
             itemObj.transform.SetParent(itemsGridTF);
             itemObj.transform.localScale = Vector3.one;
             UI_TaskItem taskItem = itemObj.GetComponent<UI_TaskItem>();
             // The dictionary key is passed through but SetTaskItem4ReceiveTaskList ignores it.
-            taskItem.SetTaskItem4ReceiveTaskList(task, showTasks[task]);
+            taskItem.SetTaskItem4ReceiveTaskList(taskKey, showTasks[taskKey]);
         }
     }
 
