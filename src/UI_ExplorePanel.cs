@@ -122,15 +122,15 @@ public class UI_ExplorePanel : MonoBehaviour
 
         StartCoroutine(IE_resetExplorePanelInfo());
 
-        show();
+        showInsertAd();
     }
 
-    private int count;
+    private int openCount;
 
-    private void show()
+    private void showInsertAd()
     {
-        count++;
-        if (count%5==0)
+        openCount++;
+        if (openCount%5==0)
         {
             NativePlugin.ShowInsertAd();
             UI_GameCanvas.controller.ClickPanel.OnOpenPausePanel(null,null);
